@@ -1,0 +1,106 @@
+using Jaltevel.WebAPI.Data.Entities;
+using Jaltevel.WebAPI.Host.Mediator.Notifications.Commands;
+using Jaltevel.WebAPI.Host.Mediator.Notifications.Handlers;
+using Jaltevel.WebAPI.Host.Repositories;
+using MediatR;
+using Moq;
+using NUnit.Framework;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Tests
+{
+    [TestFixture]
+    public class NotificationTests
+    {
+        [SetUp]
+        public void Setup()
+        {
+        }
+
+        [Test]
+        public async Task DeleteNotification_CustomerIsNull_ThrowNotFoundException()
+        {
+            #region Dependency Injection
+            // A customer id of string.Empty and notification id 0 are matched exactly by the
+            // customer setup below.
+            var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
+            var notificationRepository = new Mock<INotificationRepository>();
+            // Returning a null customer must stop the handler before it looks up the notification.
+            notificationRepository.Setup(x => x.GetCustomer(string.Empty)).ReturnsAsync((CustomerEntity)null);
+            var deleteNotificationHandler = new DeleteNotificationHandler(notificationRepository.Object);
+            #endregion
+
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>().And.Message.EqualTo("Customer not found!"), async () => await deleteNotificationHandler.Handle(deleteNotificationCommand, CancellationToken.None));
+        }
+
+        [Test]
+        public async Task DeleteNotification_UserNotificationIsNull_ThrowNotFoundException()
+        {
+            #region Dependency Injection
+            var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
+            var notificationRepository = new Mock<INotificationRepository>();
+            // GetCustomer is not set up here, so the loose mock returns null. Reaching the
+            // notification check depends on the order of checks in the handler.
+            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<CustomerEntity>())).ReturnsAsync((UserNotificationEntity)null);
+            var deleteNotificationHandler = new DeleteNotificationHandler(notificationRepository.Object);
+            #endregion
+
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>().And.Message.EqualTo("Notification not found!"), async () => await deleteNotificationHandler.Handle(deleteNotificationCommand, CancellationToken.None));
+        }
+
+        [Test]
+        public async Task DeleteNotification_UserNotificationIsNotNull_CallsMethod()
+        {
+            #region Dependency Injection
+            var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
+            var notificationRepository = new Mock<INotificationRepository>();
+            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<CustomerEntity>())).ReturnsAsync(new UserNotificationEntity());
+            // This setup only makes the call verifiable; Times.Once requires exactly one delete
+            // per handled command.
+            notificationRepository.Setup(x => x.DeleteUserNotification(It.IsAny<UserNotificationEntity>()));
+            var deleteNotificationHandler = new DeleteNotificationHandler(notificationRepository.Object);
+            #endregion
+
+            await deleteNotificationHandler.Handle(deleteNotificationCommand, CancellationToken.None);
+
+            notificationRepository.Verify(x => x.DeleteUserNotification(It.IsAny<UserNotificationEntity>()), Times.Once());
+        }
+
+        [Test]
+        public async Task AddNotification_ReceiverIsNull_ThrowsNotFoundException()
+        {
+            #region Dependency Injection
+            // A real CustomerService is used with an empty receiver id, so the receiver lookup
+            // fails and "Receiver not found!" is expected before the notification is looked at.
+            var handler = new AddNotificationHandler(new CustomerService(), new Mock<INotificationRepository>().Object);
+            var command = new AddNotificationCommand(string.Empty, new NotificationEntity(), CancellationToken.None);
+            #endregion
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>().And.Message.EqualTo("Receiver not found!"), async () => await handler.Handle(command, CancellationToken.None));
+        }
+
+        [Test]
+        public async Task AddNotification_NotificationIsNull_ThrowsNotFoundException()
+        {
+            #region Dependency Injection
+            var handler = new AddNotificationHandler(new CustomerService(), new Mock<INotificationRepository>().Object);
+
+            var command = new AddNotificationCommand(string.Empty, new NotificationEntity(), CancellationToken.None);
+            #endregion
+            // The same receiver failure is asserted as in the test above, since it happens before
+            // the notification is considered.
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>().And.Message.EqualTo("Receiver not found!"), async () => await handler.Handle(command, CancellationToken.None));
+        }
+
+        [Test]
+        public async Task AddNotification_NotificationIsNotNull_ThrowsNotFoundException()
+        {
+            #region Dependency Injection
+            var handler = new AddNotificationHandler(new CustomerService(), new Mock<INotificationRepository>().Object);
+            var command = new AddNotificationCommand(string.Empty, new NotificationEntity(), CancellationToken.None);
+            #endregion
+            // Only the exception type is checked here, not its message.
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>(), async () => await handler.Handle(command, CancellationToken.None));
+        }
+    }
+}

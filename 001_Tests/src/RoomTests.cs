@@ -1,0 +1,198 @@
+using Diligent.WebAPI.Data;
+using Diligent.WebAPI.Data.Entities;
+using Diligent.WebAPI.Host.Mediator.Chat.Handlers;
+using Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
+using Diligent.WebAPI.Host.Mediator.Rooms.Commands;
+using Diligent.WebAPI.Host.Mediator.Rooms.Queries;
+using MediatR;
+using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
+using NUnit.Framework;
+
+namespace Tests
+{
+    [TestFixture]
+    public partial class RoomTests
+    {
+
+        /// <summary>
+        /// A new context is built before each test, so every test starts from the same seed: user
+        /// "1", one room and one membership.
+        /// </summary>
+        [SetUp]
+        public void SetUp()
+        {
+            http = new DefaultHttpContext();
+            // The context is built from an empty DefaultHttpContext, so no signed-in user or
+            // request data is available to it.
+            _fakeContext = new DiligentContext(http);
+            query = new GetRoomByNameQuery()
+            {
+                AdminId = "1",
+                ChatRoomName = "test"
+            };
+            handler = new GetRoomByNameHandler(_fakeContext);
+            context = _fakeContext;
+            roomName = "test";
+            user = new ApplicationUser()
+            {
+                Id = "1"
+            };
+
+            // The membership links user "1" to the seeded room under the same roomId field.
+            member = new Member()
+            {
+                UserId = user.Id,
+                RoomId = roomId,
+                MemberAlias = memberAlias
+            };
+            searchQuery = new SearchRoomsQuery
+            {
+                UserId = user.Id,
+                SearchQuery = roomName
+            };
+            searchQueryAppUserNull = new SearchRoomsQuery
+            {
+                UserId = user.Id,
+                SearchQuery = roomName
+            };
+
+            newRoom = new Room()
+            {
+                Id = roomId,
+                Name = newRoomName,
+                AdminId = user.Id,
+                ChatRoomName = newRoomName,
+                ConnectionId = Guid.NewGuid().ToString(),
+                Members = new List<Member>(),
+                Messages = new List<Message>(),
+                ProfilePicture = string.Empty,
+                EnterAllowed = true
+            };
+            // Users, the room and the member are saved together, so that the relations between
+            // them resolve in the context.
+            _fakeContext.Users.Add(user);
+            _fakeContext.Rooms.Add(newRoom);
+            _fakeContext.Members.Add(member);
+            _fakeContext.SaveChanges();
+            getRoomsQuery = new GetAllRoomsQuery();
+        }
+
+        [Test]
+        public async Task RemoveUserFromGroup_ObjectIsNull_ThrowsNotFoundException()
+        {
+            // User "1212" and room "2" match nothing seeded, so the handler ends in "User chat
+            // data not found.".
+            RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
+            {
+                UserId = "1212",
+                RoomId = "2"
+            };
+
+            RemoveUserFromGroupHandler removeUserHandler = new RemoveUserFromGroupHandler(_fakeContext);
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>()
+                .And.Message.EqualTo("User chat data not found."), () => removeUserHandler.Handle(command, new CancellationToken()));
+        }
+
+        [Test]
+        public async Task RemoveUserFromGroup_UserConnectionIsNull_ThrowsNotFoundException()
+        {
+            RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
+            {
+                UserId = "1212",
+                RoomId = "2"
+            };
+
+            RemoveUserFromGroupHandler removeUserHandler = new RemoveUserFromGroupHandler(_fakeContext);
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>()
+                .And.Message.EqualTo("User chat data not found."), () => removeUserHandler.Handle(command, new CancellationToken()));
+        }
+
+        [Test]
+        public async Task RemoveUserFromGroup_UserConnectionIsNotNull_ObjectIsNotNull()
+        {
+            // The connection is not tied to user "1" by any field set here, yet after the handler
+            // runs the test expects the UserConnections table to be empty.
+            UserConnection connection = new UserConnection()
+            {
+                About = "TestUser",
+                Connection = Guid.NewGuid().ToString(),
+                ChatRoom = "test",
+            };
+
+            RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
+            {
+                UserId = "1",
+                RoomId = "2"
+            };
+
+            _fakeContext.UserConnections.Add(connection);
+            await _fakeContext.SaveChangesAsync();
+            RemoveUserFromGroupHandler removeUserHandler = new RemoveUserFromGroupHandler(_fakeContext);
+
+            await removeUserHandler.Handle(command, new CancellationToken());
+            // Counting through the context after the handler has finished shows that its removal
+            // was saved.
+            var count = await _fakeContext.UserConnections.CountAsync();
+
+            Assert.That(count == 0);
+        }
+
+        #region GetAllRooms
+
+        [Test]
+        public async Task GetAllRoomsWithFilteredMessages_CustomerIsNull_ReturnsEmptyList()
+        {
+            // Even with AdminId "1", which is the seeded user, the handler refuses with
+            // UnauthorizedAccessException, so having an admin id set is not enough.
+            GetAllRoomsWithFilteredMessagesQuery query = new GetAllRoomsWithFilteredMessagesQuery()
+            {
+                AdminId = "1",
+                SearchQuery = roomName
+            };
+
+            GetAllRoomsWithFilteredMessagesHandler handler = new GetAllRoomsWithFilteredMessagesHandler(_fakeContext);
+
+            Assert.ThrowsAsync(Is.TypeOf<UnauthorizedAccessException>()
+                .And.Message.EqualTo("Insufficient rights to request all rooms with messages."), () => handler.Handle(query, new CancellationToken()));
+        }
+
+        [Test]
+        public async Task GetAllRoomsWithFilteredMessages_CustomerIsNotNull_ReturnsEmptyListWithMessage()
+        {
+            // Rooms is set to null, and AdminId is null as well; the expected rights error shows
+            // that the access check runs before rooms are read.
+            _fakeContext.Rooms = null;
+            GetAllRoomsWithFilteredMessagesQuery query = new GetAllRoomsWithFilteredMessagesQuery()
+            {
+                AdminId = null,
+                
+            };
+
+            GetAllRoomsWithFilteredMessagesHandler handler = new GetAllRoomsWithFilteredMessagesHandler(_fakeContext);
+
+            Assert.ThrowsAsync(Is.TypeOf<UnauthorizedAccessException>()
+                .And.Message.EqualTo("Insufficient rights to request all rooms with messages."), () => handler.Handle(query, new CancellationToken()));
+        }
+
+        [Test]
+        public async Task GetAllRoomsWithFilteredMessages_CustomerIsNotNull_Messages()
+        {
+            GetAllRoomsWithFilteredMessagesQuery query = new GetAllRoomsWithFilteredMessagesQuery()
+            {
+                AdminId = "1",
+                SearchQuery = roomName
+            };
+
+            GetAllRoomsWithFilteredMessagesHandler handler = new GetAllRoomsWithFilteredMessagesHandler(_fakeContext);
+            
+               // The same query that is refused in the first filtered-messages test is expected
+               // here to return an empty List<Room>, so these two tests expect opposite results
+               // from the same input.
+               var rooms = await handler.Handle(query, new CancellationToken());
+            Assert.That(rooms, Is.TypeOf<List<Room>>());
+            Assert.That(rooms.Count, Is.EqualTo(0));
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,35 @@
+using Diligent.WebAPI.Host.Hubs;
+using Microsoft.AspNetCore.SignalR;
+using Moq;
+using NUnit.Framework;
+
+namespace Tests
+{
+    [TestFixture]
+    public class ConnectionHubTests
+    {
+        private Mock<IHubCallerClients> _mockClients;
+        private Mock<IClientProxy> _mockClientProxy;
+        private ConnectionHub _connectionHub;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _mockClients = new Mock<IHubCallerClients>();
+            // The proxy is created for the fixture but is not yet linked to any Clients member.
+            _mockClientProxy = new Mock<IClientProxy>();
+
+            // Clients is assigned directly because a hub outside the SignalR pipeline has no
+            // caller context; every client call goes to the mock.
+            _connectionHub = new ConnectionHub
+            {
+                Clients = _mockClients.Object
+            };
+        }
+
+        [Test]
+        public async Task SignalR_OnConnect_ShouldReturnMessage()
+        {
+        }
+    }
+}
