@@ -1,4 +1,4 @@
-using Jaltevel.WebAPI.Host.Hubs;
+using Diligent.WebAPI.Host.Hubs;
 using Microsoft.AspNetCore.SignalR;
 using Moq;
 using NUnit.Framework;
@@ -21,14 +21,16 @@ namespace Tests
         {
             //Arrange
             var mockedStringBuilder = new Mock<IClientProxy>(MockBehavior.Loose);
-            // The hub is never given these clients and no hub method runs, so this test only shows
-            // that ConnectionHub can be built with no arguments.
+            // The hub is given these clients, so the message it sends on connect reaches the proxy.
             var mockedHubCallerClients = new Mock<IHubCallerClients>();
-            var hub = new ConnectionHub();
+            var hub = new ConnectionHub { Clients = mockedHubCallerClients.Object };
             mockedHubCallerClients.Setup(clients => clients.All).Returns(mockedStringBuilder.Object);
 
+            //Act
+            await hub.OnConnectedAsync();
+
             //Assert
-            Assert.IsInstanceOf<ConnectionHub>(hub);
+            mockedStringBuilder.Verify(proxy => proxy.SendCoreAsync("ReceiveMessage", It.IsAny<object[]>(), default), Times.Once());
         }
     }
 }

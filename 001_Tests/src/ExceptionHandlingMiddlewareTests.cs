@@ -1,4 +1,5 @@
-using Jaltevel.WebAPI.Host.MiddleWares;
+using Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
+using Diligent.WebAPI.Host.MiddleWares;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;

@@ -1,7 +1,7 @@
-using Jaltevel.WebAPI.Data.Entities;
-using Jaltevel.WebAPI.Host.Mediator.Notifications.Commands;
-using Jaltevel.WebAPI.Host.Mediator.Notifications.Handlers;
-using Jaltevel.WebAPI.Host.Repositories;
+using Diligent.WebAPI.Data.Entities;
+using Diligent.WebAPI.Host.Mediator.Notifications.Commands;
+using Diligent.WebAPI.Host.Mediator.Notifications.Handlers;
+using Diligent.WebAPI.Host.Repositories;
 using MediatR;
 using Moq;
 using NUnit.Framework;

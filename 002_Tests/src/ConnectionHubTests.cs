@@ -16,8 +16,9 @@ namespace Tests
         public void SetUp()
         {
             _mockClients = new Mock<IHubCallerClients>();
-            // The proxy is created for the fixture but is not yet linked to any Clients member.
+            // The proxy is what Clients.All hands out, so every message sent to all clients lands here.
             _mockClientProxy = new Mock<IClientProxy>();
+            _mockClients.Setup(clients => clients.All).Returns(_mockClientProxy.Object);
 
             // Clients is assigned directly because a hub outside the SignalR pipeline has no
             // caller context; every client call goes to the mock.
@@ -30,6 +31,9 @@ namespace Tests
         [Test]
         public async Task SignalR_OnConnect_ShouldReturnMessage()
         {
+            await _connectionHub.OnConnectedAsync();
+
+            _mockClientProxy.Verify(proxy => proxy.SendCoreAsync("ReceiveMessage", It.IsAny<object[]>(), default), Times.Once());
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Net;
 using System.Threading.Tasks;
-using Jaltevel.WebAPI.Host.Exceptions;
-using Jaltevel.WebAPI.Host.Middlewares;
+using Diligent.WebAPI.Host.Exceptions;
+using Diligent.WebAPI.Host.Middlewares;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 using Moq;

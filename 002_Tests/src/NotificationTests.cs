@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Jaltevel.WebAPI.Business.Interfaces;
-using Jaltevel.WebAPI.Data.Entities;
-using Jaltevel.WebAPI.Host.DTOs.Notification;
-using Jaltevel.WebAPI.Host.Exceptions;
-using Jaltevel.WebAPI.Host.Mediator.Notifications.Commands;
-using Jaltevel.WebAPI.Host.Mediator.Notifications.Handlers;
+using Diligent.WebAPI.Business.Interfaces;
+using Diligent.WebAPI.Data.Entities;
+using Diligent.WebAPI.Host.DTOs.Notification;
+using Diligent.WebAPI.Host.Exceptions;
+using Diligent.WebAPI.Host.Mediator.Notifications.Commands;
+using Diligent.WebAPI.Host.Mediator.Notifications.Handlers;
 using Moq;
 using NUnit.Framework;
 

@@ -1,12 +1,12 @@
 namespace Tests
 {
-    using Jaltevel.WebAPI.Business.Interfaces;
-    using Jaltevel.WebAPI.Data.Entities;
-    using Jaltevel.WebAPI.Data.HelperModels;
-    using Jaltevel.WebAPI.Host.Exceptions;
-    using Jaltevel.WebAPI.Host.Mediator.Chat.Handlers;
-    using Jaltevel.WebAPI.Host.Mediator.Rooms.Commands;
-    using Jaltevel.WebAPI.Host.Mediator.Rooms.Queries;
+    using Diligent.WebAPI.Business.Interfaces;
+    using Diligent.WebAPI.Data.Entities;
+    using Diligent.WebAPI.Data.HelperModels;
+    using Diligent.WebAPI.Host.Exceptions;
+    using Diligent.WebAPI.Host.Mediator.Chat.Handlers;
+    using Diligent.WebAPI.Host.Mediator.Rooms.Commands;
+    using Diligent.WebAPI.Host.Mediator.Rooms.Queries;
     using MediatR;
     using Moq;
     using NUnit.Framework;

@@ -1,0 +1,8 @@
+namespace Diligent.WebAPI.Data.Entities;
+
+public class Notification
+{
+    public string RoomId { get; set; }
+
+    public int Count { get; set; }
+}

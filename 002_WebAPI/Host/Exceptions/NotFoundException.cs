@@ -1,0 +1,12 @@
+namespace Diligent.WebAPI.Host.Exceptions;
+
+public class NotFoundException : Exception
+{
+    public NotFoundException()
+    {
+    }
+
+    public NotFoundException(string message) : base(message)
+    {
+    }
+}
