@@ -1,7 +1,10 @@
 using Diligent.WebAPI.Data;
 using Diligent.WebAPI.Data.Entities;
 using Diligent.WebAPI.Host.Hubs;
+using Diligent.WebAPI.Host.Mediator.Authentication.Commands;
 using Diligent.WebAPI.Host.MiddleWares;
+using Diligent.WebAPI.Host.Repositories;
+using Diligent.WebAPI.Host.Services;
 using Microsoft.AspNetCore.Identity;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -13,6 +16,13 @@ builder.Services.AddIdentityCore<ApplicationUser>()
     .AddEntityFrameworkStores<DiligentContext>();
 builder.Services.AddMediatR(config => config.RegisterServicesFromAssemblyContaining<Program>());
 builder.Services.AddAutoMapper(typeof(Program));
+builder.Services.AddScoped<ICustomerRepository, CustomerRepository>();
+builder.Services.AddScoped<INotificationRepository, NotificationRepository>();
+builder.Services.AddScoped<CustomerService>();
+builder.Services.AddScoped<INotificationService, NotificationService>();
+builder.Services.AddSingleton<IConfigurationService, ConfigurationService>();
+builder.Services.AddScoped<IValidateCustomerCommand, ValidateCustomerCommand>();
+builder.Services.AddScoped<GenerateTokenCommand>();
 builder.Services.AddSingleton<ExceptionHandlingMiddleware>();
 builder.Services.AddSignalR();
 builder.Services.AddControllers();

@@ -107,14 +107,14 @@ namespace Tests
             var mockCustomerRepository = new Mock<ICustomerRepository>();
             // UserManager has no interface, so Moq subclasses it. The store is required; the eight
             // nulls fill the remaining constructor parameters, which these tests never reach.
-            var mockUserManager = new Mock<UserManager<CustomerEntity>>(Mock.Of<IUserStore<CustomerEntity>>(),
+            var mockUserManager = new Mock<UserManager<ApplicationUser>>(Mock.Of<IUserStore<ApplicationUser>>(),
     null, null, null, null, null, null, null, null);
             // The handler reaches UserManager through the repository property, so both mocks must
             // be linked or CreateAsync is never the configured one.
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
             // IdentityResult.Failed() with no errors still has Succeeded false, which is the only
             // thing the failure path needs.
-            mockUserManager.Setup(p => p.CreateAsync(It.IsAny<CustomerEntity>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Failed());
+            mockUserManager.Setup(p => p.CreateAsync(It.IsAny<ApplicationUser>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Failed());
 
 
             var registerUserCommand = new RegisterUserCommand();
@@ -138,13 +138,13 @@ namespace Tests
             var mapper = new AutoMapper.Mapper(config);
 
             var mockCustomerRepository = new Mock<ICustomerRepository>();
-            var mockUserManager = new Mock<UserManager<CustomerEntity>>(Mock.Of<IUserStore<CustomerEntity>>(),
+            var mockUserManager = new Mock<UserManager<ApplicationUser>>(Mock.Of<IUserStore<ApplicationUser>>(),
     null, null, null, null, null, null, null, null);
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
-            mockUserManager.Setup(p => p.CreateAsync(It.IsAny<CustomerEntity>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Success);
+            mockUserManager.Setup(p => p.CreateAsync(It.IsAny<ApplicationUser>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Success);
             // AddToRoleAsync must also succeed; left unset, the loose mock would return null and
             // the handler would fail after creating the user.
-            mockUserManager.Setup(p => p.AddToRoleAsync(It.IsAny<CustomerEntity>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Success);
+            mockUserManager.Setup(p => p.AddToRoleAsync(It.IsAny<ApplicationUser>(), It.IsAny<string>())).ReturnsAsync(IdentityResult.Success);
 
             var registerUserCommand = new RegisterUserCommand();
             registerUserCommand.RegisterDTO = new RegisterDTO();
@@ -166,7 +166,7 @@ namespace Tests
 
             var mockCustomerRepository = new Mock<ICustomerRepository>();
             // The cast is required so Moq can pick the ReturnsAsync overload for a null entity.
-            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync((CustomerEntity)null);
+            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync((ApplicationUser)null);
 
             var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
@@ -184,13 +184,13 @@ namespace Tests
             #region Dependency Injection
 
             var mockCustomerRepository = new Mock<ICustomerRepository>();
-            var mockUserManager = new Mock<UserManager<CustomerEntity>>(Mock.Of<IUserStore<CustomerEntity>>(),
+            var mockUserManager = new Mock<UserManager<ApplicationUser>>(Mock.Of<IUserStore<ApplicationUser>>(),
                     null, null, null, null, null, null, null, null);
             // A non-null customer moves the check on to the password, so the result depends only
             // on CheckPasswordAsync below.
-            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new CustomerEntity());
+            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new ApplicationUser());
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
-            mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<CustomerEntity>(), It.IsAny<String>())).ReturnsAsync(false);
+            mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<ApplicationUser>(), It.IsAny<String>())).ReturnsAsync(false);
 
             var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
@@ -206,11 +206,11 @@ namespace Tests
             #region Dependency Injection
 
             var mockCustomerRepository = new Mock<ICustomerRepository>();
-            var mockUserManager = new Mock<UserManager<CustomerEntity>>(Mock.Of<IUserStore<CustomerEntity>>(),
+            var mockUserManager = new Mock<UserManager<ApplicationUser>>(Mock.Of<IUserStore<ApplicationUser>>(),
                     null, null, null, null, null, null, null, null);
-            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new CustomerEntity());
+            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new ApplicationUser());
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
-            mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<CustomerEntity>(), It.IsAny<String>())).ReturnsAsync(true);
+            mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<ApplicationUser>(), It.IsAny<String>())).ReturnsAsync(true);
 
             var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
@@ -236,7 +236,7 @@ namespace Tests
             var mockCustomerRepository = new Mock<ICustomerRepository>();
             // With no customer found the command must still return a BearerDTO, just with a null
             // AccessToken, rather than null or an exception.
-            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync((CustomerEntity)null);
+            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync((ApplicationUser)null);
 
             // AuthSection is left unset on this path, which only holds if the command stops before
             // reading configuration when no customer is found.
@@ -263,7 +263,7 @@ namespace Tests
             var mapper = new AutoMapper.Mapper(config);
 
             var mockCustomerRepository = new Mock<ICustomerRepository>();
-            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new CustomerEntity());
+            mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync(new ApplicationUser());
 
             var mockConfigurationService = new Mock<IConfigurationService>();
             // An empty configuration is enough for a token to be produced, so token creation must

@@ -1,7 +1,11 @@
+using Diligent.WebAPI.Data;
 using Diligent.WebAPI.Data.Entities;
 using Diligent.WebAPI.Host.Mediator.Notifications.Commands;
 using Diligent.WebAPI.Host.Mediator.Notifications.Handlers;
+using Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
 using Diligent.WebAPI.Host.Repositories;
+using Diligent.WebAPI.Host.Services;
+using Microsoft.AspNetCore.Http;
 using MediatR;
 using Moq;
 using NUnit.Framework;
@@ -27,7 +31,7 @@ namespace Tests
             var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
             var notificationRepository = new Mock<INotificationRepository>();
             // Returning a null customer must stop the handler before it looks up the notification.
-            notificationRepository.Setup(x => x.GetCustomer(string.Empty)).ReturnsAsync((CustomerEntity)null);
+            notificationRepository.Setup(x => x.GetCustomer(string.Empty)).ReturnsAsync((ApplicationUser)null);
             var deleteNotificationHandler = new DeleteNotificationHandler(notificationRepository.Object);
             #endregion
 
@@ -40,9 +44,9 @@ namespace Tests
             #region Dependency Injection
             var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
             var notificationRepository = new Mock<INotificationRepository>();
-            // GetCustomer is not set up here, so the loose mock returns null. Reaching the
-            // notification check depends on the order of checks in the handler.
-            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<CustomerEntity>())).ReturnsAsync((UserNotificationEntity)null);
+            // The customer is found, so the handler goes on to the notification check.
+            notificationRepository.Setup(x => x.GetCustomer(string.Empty)).ReturnsAsync(new ApplicationUser());
+            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<ApplicationUser>())).ReturnsAsync((UserNotificationEntity)null);
             var deleteNotificationHandler = new DeleteNotificationHandler(notificationRepository.Object);
             #endregion
 
@@ -55,7 +59,8 @@ namespace Tests
             #region Dependency Injection
             var deleteNotificationCommand = new DeleteNotificationCommand(0, string.Empty);
             var notificationRepository = new Mock<INotificationRepository>();
-            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<CustomerEntity>())).ReturnsAsync(new UserNotificationEntity());
+            notificationRepository.Setup(x => x.GetCustomer(string.Empty)).ReturnsAsync(new ApplicationUser());
+            notificationRepository.Setup(x => x.GetUserNotification(It.IsAny<int>(), It.IsAny<ApplicationUser>())).ReturnsAsync(new UserNotificationEntity());
             // This setup only makes the call verifiable; Times.Once requires exactly one delete
             // per handled command.
             notificationRepository.Setup(x => x.DeleteUserNotification(It.IsAny<UserNotificationEntity>()));
@@ -101,6 +106,22 @@ namespace Tests
             #endregion
             // Only the exception type is checked here, not its message.
             Assert.ThrowsAsync(Is.TypeOf<NotFoundException>(), async () => await handler.Handle(command, CancellationToken.None));
+        }
+
+        [Test]
+        public async Task AddNotification_ReceiverIsNotNull_StoresNotificationForReceiver()
+        {
+            var context = new DiligentContext(new DefaultHttpContext());
+            var receiver = new ApplicationUser { Id = "1" };
+            context.Users.Add(receiver);
+            context.SaveChanges();
+            var notification = new NotificationEntity();
+            var notificationRepository = new Mock<INotificationRepository>();
+            var handler = new AddNotificationHandler(new CustomerService(context), notificationRepository.Object);
+
+            await handler.Handle(new AddNotificationCommand("1", notification, CancellationToken.None), CancellationToken.None);
+
+            notificationRepository.Verify(x => x.AddUserNotification(receiver, notification), Times.Once());
         }
     }
 }

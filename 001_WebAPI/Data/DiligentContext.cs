@@ -18,6 +18,10 @@ public class DiligentContext : IdentityDbContext<ApplicationUser>
         _httpContext = httpContext;
     }
 
+    public DbSet<NotificationEntity> Notifications { get; set; }
+
+    public DbSet<UserNotificationEntity> UserNotifications { get; set; }
+
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
         var services = _httpContext.RequestServices;

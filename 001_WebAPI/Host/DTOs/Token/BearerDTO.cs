@@ -1,0 +1,6 @@
+namespace Diligent.WebAPI.Host.DTOs.Token;
+
+public class BearerDTO
+{
+    public string AccessToken { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Diligent.WebAPI.Host.Services;
+
+public interface IConfigurationService
+{
+    IConfiguration AuthSection { get; }
+}

@@ -1,0 +1,5 @@
+namespace Diligent.WebAPI.Host.Services;
+
+public interface INotificationService
+{
+}
