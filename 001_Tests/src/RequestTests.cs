@@ -3,14 +3,10 @@ using Diligent.WebAPI.Data;
 using Diligent.WebAPI.Host.Mediator.Authentication.Commands;
 using Diligent.WebAPI.Host.Mediator.Request.Commands;
 using Diligent.WebAPI.Host.Mediator.Request.Handlers;
-using Diligent.WebAPI.Host.Mediator.Room.Commands;
-using Diligent.WebAPI.Host.Mediator.Room.Queries;
 using Diligent.WebAPI.Host.Mediator.Rooms.Handlers;
 using Diligent.WebAPI.Host.Mediator.Rooms.Queries;
 using Microsoft.AspNetCore.Http;
 using NUnit.Framework;
-using Diligent.WebAPI.Host.Mediator.User.Commands;
-using Diligent.WebAPI.Host.Mediator.User.Queries;
 using Diligent.WebAPI.Host.Mediator.Request.Queries;
 using Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
 using Diligent.WebAPI.Host.Mediator.Request.Handlers;
@@ -58,7 +54,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
             // Saved before the handler runs so that the handler finds the room through the same
@@ -94,7 +90,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
             // The same room instance is added again further down; adding an entity that is already
@@ -132,8 +128,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// This test has no assertion; it passes as long as creating a request without any seeded
-        /// room or user does not throw.
+        /// A request is created and returned with its values even without any seeded room or user.
         /// </summary>
         [Test]
         public async Task CreateRequest_WhenCalled_ReturnsObject()
@@ -148,6 +143,10 @@ namespace Tests
 
             CreateRequestHandler createRequestHandler = new CreateRequestHandler(_fakeContext);
             var newObject = await createRequestHandler.Handle(createRequestCommand, new CancellationToken());
+
+            Assert.That(newObject.Id, Is.EqualTo(1));
+            Assert.That(newObject.Text, Is.EqualTo(createRequestCommand.Text));
+            Assert.That(_fakeContext.Requests.Single().SenderId, Is.EqualTo(createRequestCommand.SenderId));
         }
 
         /// <summary>
@@ -246,7 +245,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -272,7 +271,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -312,7 +311,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -353,7 +352,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
             // Both rooms have AdminId "1", so they fall under the same admin query.
@@ -363,7 +362,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -417,7 +416,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -443,7 +442,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -498,7 +497,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -581,7 +580,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -611,7 +610,7 @@ namespace Tests
                 AdminId = "1",
                 Name = "test",
                 ChatRoomName = "test",
-                Customers = new List<User> { },
+                Customers = new List<ApplicationUser> { },
                 Members = new List<Member> { }
             };
 
@@ -626,10 +625,6 @@ namespace Tests
                 Text = "test",
                 Timestamp = DateTime.UtcNow
             };
-            // Re-adding the already tracked room has no further effect, so still only one room
-            // with id "1" is stored.
-            _fakeContext.Rooms.Add(room);
-            await _fakeContext.SaveChangesAsync();
             await createRequestHandler.Handle(createRequestCommand, new CancellationToken());
 
 

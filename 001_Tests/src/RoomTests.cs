@@ -138,16 +138,60 @@ namespace Tests
             Assert.That(count == 0);
         }
 
+        [Test]
+        public async Task GetRoomByName_RoomOfAdminExists_ReturnsRoom()
+        {
+            var room = await handler.Handle(query, new CancellationToken());
+
+            Assert.That(room.Id, Is.EqualTo(roomId));
+        }
+
+        [Test]
+        public void GetRoomByName_NoRoomOfAdmin_ThrowsNotFoundException()
+        {
+            query.AdminId = "5";
+
+            Assert.ThrowsAsync(Is.TypeOf<NotFoundException>()
+                .And.Message.EqualTo("Room not found."), () => handler.Handle(query, new CancellationToken()));
+        }
+
+        [Test]
+        public async Task SearchRooms_NameContainsSearchQuery_ReturnsRoom()
+        {
+            var rooms = await new SearchRoomsHandler(context).Handle(searchQuery, new CancellationToken());
+
+            Assert.That(rooms.Single().Id, Is.EqualTo(roomId));
+        }
+
+        [Test]
+        public void SearchRooms_UserIsUnknown_ThrowsNotFoundException()
+        {
+            searchQuery.UserId = "5";
+
+            Assert.ThrowsAsync<NotFoundException>(() => new SearchRoomsHandler(context).Handle(searchQuery, new CancellationToken()));
+        }
+
         #region GetAllRooms
+
+        [Test]
+        public async Task GetAllRooms_WhenCalled_ReturnsEveryRoom()
+        {
+            _fakeContext.Rooms.Add(new Room { Id = "3", Name = "other" });
+            _fakeContext.SaveChanges();
+
+            var rooms = await new GetAllRoomsHandler(context).Handle(getRoomsQuery, new CancellationToken());
+
+            Assert.That(rooms.Select(room => room.Id), Is.EquivalentTo(new[] { roomId, "3" }));
+        }
 
         [Test]
         public async Task GetAllRoomsWithFilteredMessages_CustomerIsNull_ReturnsEmptyList()
         {
-            // Even with AdminId "1", which is the seeded user, the handler refuses with
-            // UnauthorizedAccessException, so having an admin id set is not enough.
+            // AdminId "5" admins no room, so the handler refuses with
+            // UnauthorizedAccessException: having an admin id set is not enough.
             GetAllRoomsWithFilteredMessagesQuery query = new GetAllRoomsWithFilteredMessagesQuery()
             {
-                AdminId = "1",
+                AdminId = "5",
                 SearchQuery = roomName
             };
 
@@ -186,9 +230,8 @@ namespace Tests
 
             GetAllRoomsWithFilteredMessagesHandler handler = new GetAllRoomsWithFilteredMessagesHandler(_fakeContext);
             
-               // The same query that is refused in the first filtered-messages test is expected
-               // here to return an empty List<Room>, so these two tests expect opposite results
-               // from the same input.
+               // Admin "1" admins the seeded room, which has no messages, so an empty List<Room>
+               // comes back.
                var rooms = await handler.Handle(query, new CancellationToken());
             Assert.That(rooms, Is.TypeOf<List<Room>>());
             Assert.That(rooms.Count, Is.EqualTo(0));

@@ -18,6 +18,14 @@ public class DiligentContext : IdentityDbContext<ApplicationUser>
         _httpContext = httpContext;
     }
 
+    public DbSet<Room> Rooms { get; set; }
+
+    public DbSet<Member> Members { get; set; }
+
+    public DbSet<UserConnection> UserConnections { get; set; }
+
+    public DbSet<Request> Requests { get; set; }
+
     public DbSet<NotificationEntity> Notifications { get; set; }
 
     public DbSet<UserNotificationEntity> UserNotifications { get; set; }
@@ -34,6 +42,8 @@ public class DiligentContext : IdentityDbContext<ApplicationUser>
     protected override void OnModelCreating(ModelBuilder builder)
     {
         base.OnModelCreating(builder);
+        builder.Entity<Member>().HasKey(member => new { member.UserId, member.RoomId });
+        builder.Entity<UserConnection>().HasKey(connection => connection.Connection);
         builder.Entity<IdentityRole>().HasData(new IdentityRole
         {
             Id = "1",

@@ -1,3 +1,4 @@
+
 namespace Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
 
 public class NotFoundException : Exception

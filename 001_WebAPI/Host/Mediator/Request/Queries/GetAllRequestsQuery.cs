@@ -1,0 +1,8 @@
+using MediatR;
+using RequestEntity = Diligent.WebAPI.Data.Entities.Request;
+
+namespace Diligent.WebAPI.Host.Mediator.Request.Queries;
+
+public class GetAllRequestsQuery : IRequest<List<RequestEntity>>
+{
+}
