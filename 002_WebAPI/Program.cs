@@ -1,3 +1,5 @@
+using Diligent.WebAPI.Business.Interfaces;
+using Diligent.WebAPI.Business.Services;
 using Diligent.WebAPI.Data;
 using Diligent.WebAPI.Data.Entities;
 using Diligent.WebAPI.Host.Hubs;
@@ -12,6 +14,8 @@ builder.Services.AddDbContext<DiligentContext>(options =>
 builder.Services.AddIdentityCore<Customer>()
     .AddRoles<IdentityRole<Guid>>()
     .AddEntityFrameworkStores<DiligentContext>();
+builder.Services.AddScoped<IAuthenticationService, AuthenticationService>();
+builder.Services.AddScoped<ICustomerService, CustomerService>();
 builder.Services.AddMediatR(config => config.RegisterServicesFromAssemblyContaining<Program>());
 builder.Services.AddAutoMapper(typeof(Program));
 builder.Services.AddSignalR();

@@ -182,6 +182,7 @@ namespace Tests
             
             // Assert
             _customerServiceMock.Verify(mock => mock.AddNotification(customer));
+            Assert.That(customer.Notifications.Single(n => n.RoomId == "3").Count, Is.EqualTo(1));
         }
 
         [Test]
@@ -220,6 +221,7 @@ namespace Tests
             
             // Assert
             _customerServiceMock.Verify(mock => mock.AddNotification(customer));
+            Assert.That(customer.Notifications[1].Count, Is.EqualTo(3));
         }
 
         #endregion
