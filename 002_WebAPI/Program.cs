@@ -16,6 +16,8 @@ builder.Services.AddIdentityCore<Customer>()
     .AddEntityFrameworkStores<DiligentContext>();
 builder.Services.AddScoped<IAuthenticationService, AuthenticationService>();
 builder.Services.AddScoped<ICustomerService, CustomerService>();
+builder.Services.AddScoped<IRoomRepository, RoomRepository>();
+builder.Services.AddScoped<IRequestRepository, RequestRepository>();
 builder.Services.AddMediatR(config => config.RegisterServicesFromAssemblyContaining<Program>());
 builder.Services.AddAutoMapper(typeof(Program));
 builder.Services.AddSignalR();

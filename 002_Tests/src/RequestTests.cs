@@ -62,8 +62,18 @@ public class RequestTests
     };
 
     /// <summary>
-    /// Only checks that a result is produced; the repository mock has no setup for creation, so
-    /// nothing about stored values is asserted.
+    /// Each test gets new mocks, and the mapper of the request profile.
+    /// </summary>
+    [SetUp]
+    public void SetUp()
+    {
+        _requestRepositoryMock = new Mock<IRequestRepository>();
+        _roomRepositoryMock = new Mock<IRoomRepository>();
+        _mapper = new Mapper(new MapperConfiguration(cfg => cfg.AddProfile<RequestProfile>()));
+    }
+
+    /// <summary>
+    /// The mapped request is handed to the repository and returned.
     /// </summary>
     [Test]
     public async Task CreateRequest_WhenCalled_ReturnsObject()
@@ -79,6 +89,8 @@ public class RequestTests
         var result = await handler.Handle(command, CancellationToken.None);
         //Assert
         Assert.That(result, Is.Not.Null);
+        Assert.That(result.RoomId, Is.EqualTo(requestDTO.RoomId));
+        _requestRepositoryMock.Verify(x => x.CreateAsync(result));
     }
 
     /// <summary>

@@ -129,8 +129,8 @@ namespace Tests
         [Test]
         public async Task RemoveUserFromGroup_ObjectIsNull_ThrowsNotFoundException()
         {
-            // Both room id and customer id are null, and GetAsync has no setup here, so the
-            // handler runs against the mock's default return.
+            // Both room id and customer id are null, so no room of the repository matches.
+            this._roomRepositoryMock.Setup(x => x.GetAsync()).Returns(Task.FromResult(this._rooms));
             var command = new RemoveUserFromGroupCommand(null, null);
             var handler = new RemoveUserFromGroupHandler(this._roomRepositoryMock.Object);
 
@@ -172,13 +172,16 @@ namespace Tests
                 CustomerId = "1",
             };
 
-            // No GetAsync setup is made, and the local room object is never handed to the
-            // repository. The test still expects a non-null result.
+            // The repository hands out the room built here, so the customer is found in it and
+            // leaves it.
+            this._roomRepositoryMock.Setup(x => x.GetAsync()).Returns(Task.FromResult(new List<Room> { room }));
             var command = new RemoveUserFromGroupCommand(room.Id, userConnection.CustomerId);
             var handler = new RemoveUserFromGroupHandler(this._roomRepositoryMock.Object);
             var result = await handler.Handle(command, CancellationToken.None);
 
             Assert.That(result, Is.Not.Null);
+            Assert.That(room.Customers, Is.Empty);
+            this._roomRepositoryMock.Verify(x => x.UpdateAsync(room));
         }
 
         [Test]
@@ -206,6 +209,8 @@ namespace Tests
             // Same expectation as for an unknown customer: zero messages in the first returned
             // room, even though customer "3" is a member of room2.
             Assert.That(result[0].Messages.Count(), Is.EqualTo(0));
+            // In room2 both messages predate customer "3" entering it.
+            Assert.That(result[1].Messages, Is.Empty);
         }
 
         [Test]

@@ -11,10 +11,16 @@ public class DiligentContext : IdentityDbContext<Customer, IdentityRole<Guid>, G
     {
     }
 
+    public DbSet<Room> Rooms { get; set; }
+
+    public DbSet<Request> Requests { get; set; }
+
     protected override void OnModelCreating(ModelBuilder builder)
     {
         base.OnModelCreating(builder);
         builder.Entity<Customer>().OwnsMany(c => c.Notifications, n => n.ToJson());
+        builder.Entity<Room>().OwnsMany(r => r.Customers, c => c.ToJson());
+        builder.Entity<Room>().OwnsMany(r => r.Messages, m => m.ToJson());
         builder.Entity<IdentityRole<Guid>>().HasData(new IdentityRole<Guid>
         {
             Id = new Guid("00000000-0000-0000-0000-000000000001"),

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace Diligent.WebAPI.Host.Mediator.Request.Commands;
+
+public record RejectCustomerRequestCommand(string CustomerId, string RoomId) : IRequest<string>;
