@@ -4,12 +4,10 @@ namespace Diligent.WebAPI.Host.MiddleWares;
 
 public class ExceptionHandlingMiddleware
 {
-    private readonly IConfiguration _configuration;
     private readonly ILogger<ExceptionHandlingMiddleware> _logger;
 
     public ExceptionHandlingMiddleware(IConfiguration configuration, ILogger<ExceptionHandlingMiddleware> logger)
     {
-        _configuration = configuration;
         _logger = logger;
     }
 
