@@ -97,9 +97,11 @@ namespace Tests
         [Test]
         public async Task RemoveUserFromGroup_UserConnectionIsNull_ThrowsNotFoundException()
         {
+            // User "1" is the seeded member of room "2", but no connection is seeded, so only the
+            // connection lookup can miss.
             RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
             {
-                UserId = "1212",
+                UserId = "1",
                 RoomId = "2"
             };
 
@@ -111,8 +113,8 @@ namespace Tests
         [Test]
         public async Task RemoveUserFromGroup_UserConnectionIsNotNull_ObjectIsNotNull()
         {
-            // The connection is not tied to user "1" by any field set here, yet after the handler
-            // runs the test expects the UserConnections table to be empty.
+            // The connection is member "1"'s: its About is the member's alias and its ChatRoom is
+            // room "2"'s chat room name, so the handler removes it.
             UserConnection connection = new UserConnection()
             {
                 About = "TestUser",

@@ -143,12 +143,12 @@ namespace Tests
         {
             // Arrange
             this._roomRepositoryMock.Setup(x => x.GetAsync()).Returns(Task.FromResult(_rooms));
-            // The room id "1" matches neither fixture room ("123", "1234"), while the customer id
-            // does exist in room1. Only the room lookup can therefore miss.
-            var command = new RemoveUserFromGroupCommand("1", this._rooms[0].Customers[0].CustomerId);
+            // Room2 exists, while the customer is one of room1's, so only the customer lookup in
+            // room2 can miss.
+            var command = new RemoveUserFromGroupCommand(this._rooms[1].Id, this._rooms[0].Customers[0].CustomerId);
             var handler = new RemoveUserFromGroupHandler(this._roomRepositoryMock.Object);
 
-            Assert.That(async () => await handler.Handle(command, CancellationToken.None), Throws.Exception.TypeOf<NotFoundException>());
+            Assert.That(async () => await handler.Handle(command, CancellationToken.None), Throws.Exception.TypeOf<NotFoundException>().With.Message.EqualTo("Customer not found in the room."));
         }
 
         [Test]
