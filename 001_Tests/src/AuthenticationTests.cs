@@ -168,12 +168,12 @@ namespace Tests
             // The cast is required so Moq can pick the ReturnsAsync overload for a null entity.
             mockCustomerRepository.Setup(x => x.GetByEmail(It.IsAny<string>())).ReturnsAsync((ApplicationUser)null);
 
-            var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
+            var validateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
 
             // It.IsAny outside a setup just yields null here, so Execute receives a null
             // ClaimsPrincipal; the command must not depend on it for these cases.
-            var result = await valdiateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
+            var result = await validateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
 
             Assert.That(result, Is.False);
         }
@@ -192,10 +192,10 @@ namespace Tests
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
             mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<ApplicationUser>(), It.IsAny<String>())).ReturnsAsync(false);
 
-            var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
+            var validateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
 
-            var result = await valdiateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
+            var result = await validateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
 
             Assert.That(result, Is.False);
         }
@@ -212,10 +212,10 @@ namespace Tests
             mockCustomerRepository.Setup(x => x.CustomerUserManager).Returns(mockUserManager.Object);
             mockUserManager.Setup(x => x.CheckPasswordAsync(It.IsAny<ApplicationUser>(), It.IsAny<String>())).ReturnsAsync(true);
 
-            var valdiateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
+            var validateCustomerCommand = new ValidateCustomerCommand(mockCustomerRepository.Object);
             #endregion
 
-            var result = await valdiateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
+            var result = await validateCustomerCommand.Execute(It.IsAny<ClaimsPrincipal>(), new LoginDTO());
 
             Assert.That(result, Is.True);
         }

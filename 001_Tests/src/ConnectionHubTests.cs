@@ -20,17 +20,17 @@ namespace Tests
         public async Task SignalR_OnConnect_ShouldReturnMessage()
         {
             //Arrange
-            var mockedStringBuilder = new Mock<IClientProxy>(MockBehavior.Loose);
+            var mockedClientProxy = new Mock<IClientProxy>(MockBehavior.Loose);
             // The hub is given these clients, so the message it sends on connect reaches the proxy.
             var mockedHubCallerClients = new Mock<IHubCallerClients>();
             var hub = new ConnectionHub { Clients = mockedHubCallerClients.Object };
-            mockedHubCallerClients.Setup(clients => clients.All).Returns(mockedStringBuilder.Object);
+            mockedHubCallerClients.Setup(clients => clients.All).Returns(mockedClientProxy.Object);
 
             //Act
             await hub.OnConnectedAsync();
 
             //Assert
-            mockedStringBuilder.Verify(proxy => proxy.SendCoreAsync("ReceiveMessage", It.IsAny<object[]>(), default), Times.Once());
+            mockedClientProxy.Verify(proxy => proxy.SendCoreAsync("ReceiveMessage", It.IsAny<object[]>(), default), Times.Once());
         }
     }
 }

@@ -72,9 +72,9 @@ namespace Tests
                 RoomId = "1"
             };
 
-            AcceptCustomerRequestHandler acceptCustomerHandlerNullRoom = new AcceptCustomerRequestHandler(handler, _fakeContext);
+            AcceptCustomerRequestHandler acceptCustomerHandler = new AcceptCustomerRequestHandler(handler, _fakeContext);
             Assert.ThrowsAsync(Is.TypeOf<NotFoundException>()
-                .And.Message.EqualTo("Request not found."), () => acceptCustomerHandlerNullRoom.Handle(command, new CancellationToken()));
+                .And.Message.EqualTo("Request not found."), () => acceptCustomerHandler.Handle(command, new CancellationToken()));
         }
 
         /// <summary>
@@ -121,10 +121,10 @@ namespace Tests
 
             // The accept handler looks up the request through the GetRequestHandler passed to it,
             // so both share the same context and see the request just created.
-            AcceptCustomerRequestHandler acceptCustomerHandlerNullRoom = new AcceptCustomerRequestHandler(getRequestHandler, _fakeContext);
+            AcceptCustomerRequestHandler acceptCustomerHandler = new AcceptCustomerRequestHandler(getRequestHandler, _fakeContext);
             // A successful accept returns the id of the accepted request, which must equal the id
             // named in the command.
-            Assert.AreEqual(command.RequestId, await acceptCustomerHandlerNullRoom.Handle(command, new CancellationToken()));
+            Assert.AreEqual(command.RequestId, await acceptCustomerHandler.Handle(command, new CancellationToken()));
         }
 
         /// <summary>
