@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Http;
 using NUnit.Framework;
 using Diligent.WebAPI.Host.Mediator.Request.Queries;
 using Diligent.WebAPI.Host.Mediator.Request.Handlers.Base.Exceptions;
-using Diligent.WebAPI.Host.Mediator.Request.Handlers;
 
 namespace Tests
 {
@@ -177,7 +176,7 @@ namespace Tests
             };
 
             CreateRequestHandler createRequestHandler = new CreateRequestHandler(_fakeContext);
-            var newObject = await createRequestHandler.Handle(createRequestCommand, new CancellationToken());
+            await createRequestHandler.Handle(createRequestCommand, new CancellationToken());
 
             GetAllRequestsQuery query = new GetAllRequestsQuery();
             GetAllRequestsHandler handler = new GetAllRequestsHandler(_fakeContext);
@@ -225,9 +224,9 @@ namespace Tests
             };
             CreateRequestHandler handler = new CreateRequestHandler(_fakeContext);
             GetRequestHandler getHandler = new GetRequestHandler(_fakeContext);
-            var result = await handler.Handle(command, new CancellationToken());
-            var result2 = await getHandler.Handle(query, new CancellationToken());
-            Assert.That(result2, Is.TypeOf<Request>());
+            await handler.Handle(command, new CancellationToken());
+            var result = await getHandler.Handle(query, new CancellationToken());
+            Assert.That(result, Is.TypeOf<Request>());
         }
         #endregion
 

@@ -81,12 +81,12 @@ namespace Tests
         [Test]
         public async Task RemoveUserFromGroup_ObjectIsNull_ThrowsNotFoundException()
         {
-            // User "1212" and room "2" match nothing seeded, so the handler ends in "User chat
-            // data not found.".
+            // User "1212" is no member of room "2", so the handler ends in "User chat data not
+            // found.".
             RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
             {
                 UserId = "1212",
-                RoomId = "2"
+                RoomId = roomId
             };
 
             RemoveUserFromGroupHandler removeUserHandler = new RemoveUserFromGroupHandler(_fakeContext);
@@ -102,7 +102,7 @@ namespace Tests
             RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
             {
                 UserId = "1",
-                RoomId = "2"
+                RoomId = roomId
             };
 
             RemoveUserFromGroupHandler removeUserHandler = new RemoveUserFromGroupHandler(_fakeContext);
@@ -125,7 +125,7 @@ namespace Tests
             RemoveUserFromGroupCommand command = new RemoveUserFromGroupCommand()
             {
                 UserId = "1",
-                RoomId = "2"
+                RoomId = roomId
             };
 
             _fakeContext.UserConnections.Add(connection);

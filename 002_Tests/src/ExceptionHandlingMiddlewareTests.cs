@@ -72,8 +72,6 @@ namespace Tests
         public async Task ExceptionHandlingMiddleware_ReturnsOkStatusCode_WhenNoExceptionIsThrown()
         {
             // Arange
-            var expectedException = new NotFoundException();
-            
             // The delegate completes without touching the response, so the status stays at
             // DefaultHttpContext's default of 200. Any value below 300 shows the middleware left
             // it unchanged on success.
